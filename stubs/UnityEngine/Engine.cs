@@ -299,8 +299,6 @@ namespace UnityEngine
 
         public Transform parent => parentTransform;
 
-        public int childCount => children.Count;
-
         public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform parent)
@@ -446,12 +444,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random generator = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            generator = new System.Random(seed);
-        }
+        private static readonly System.Random generator = new System.Random();
 
         public static float value => (float)generator.NextDouble();
 
@@ -479,7 +472,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T { name = typeof(T).Name };
     }
 
     public sealed class Sprite : Object

@@ -82,6 +82,5 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
     }
 }
