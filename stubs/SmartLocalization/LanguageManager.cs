@@ -45,7 +45,7 @@ namespace SmartLocalization
         /// </summary>
         public SmartCultureInfo GetCultureInfo(string languageCode)
         {
-            return Read(languageCode) == null ? null : new SmartCultureInfo { languageCode = languageCode };
+            return Resources.Load<TextAsset>("Localization/" + languageCode) == null ? null : new SmartCultureInfo { languageCode = languageCode };
         }
 
         public SmartCultureInfo GetDeviceCultureIfSupported() => GetCultureInfo(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
