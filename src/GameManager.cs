@@ -130,7 +130,7 @@ public class GameManager : MonoBehaviour
         do
         {
             matchColor = matchColors.GetRandomColor();
-        } while (ColorUsed(matchColor, false) && matchColors.Colors.Length >= matches.Count);
+        } while (ColorUsed(matchColor, false) && matchColors.Colors.Length > matches.Count);
     }
 
     private Color RandomMissMatchColor()
@@ -139,7 +139,7 @@ public class GameManager : MonoBehaviour
         do
         {
             c = missMatchColors.GetRandomColor();
-        } while (ColorUsed(c, true) && missMatchColors.Colors.Length >= matches.Count);
+        } while (ColorUsed(c, true) && missMatchColors.Colors.Length > matches.Count);
 
         return c;
     }

@@ -65,6 +65,26 @@ public class GameTests
         Assert.True(Colour(0) == Colour(1) && Colour(0) != Tile.TileDefaultColor);
         Assert.True(Tiles[0].Matched && Tiles[1].Matched);
         Assert.Equal("Click_Carita_1", Scenes.Effects.clip.name);
+
+        // With a single colour in each list, pairs beyond the first still close.
+        MatchColorsSO[] lists = { Resources.Load<MatchColorsSO>("MatchColors"), Resources.Load<MissMatchColorsSO>("MissMatchColors") };
+        Color[][] kept = lists.Select(l => l.Colors).ToArray();
+        try
+        {
+            foreach (MatchColorsSO l in lists)
+            {
+                l.Colors = new[] { l.Colors[0] };
+            }
+
+            Start(true);
+            Assert.True(System.Threading.Tasks.Task.Run(() => Play("tile 1", "tile 2", "tile 3", "tile 4")).Wait(10000));
+            Assert.All(Tiles.Take(4), t => Assert.True(t.Matched));
+        }
+        finally
+        {
+            lists[0].Colors = kept[0];
+            lists[1].Colors = kept[1];
+        }
     }
 
     [Fact]
