@@ -141,10 +141,10 @@ public class ResultsManager : MonoBehaviour
         var resultsStartPosition = resultsBody.anchoredPosition;
         // Both panels shift by the info panel's x, so the info panel ends at x = 0. Example: info
         // at 800 and results at 0 end at 0 and -800.
-        var resultsTargePosition = new Vector3(resultsStartPosition.x - infoBody.anchoredPosition.x, resultsStartPosition.y);
+        var resultsTargetPosition = new Vector3(resultsStartPosition.x - infoBody.anchoredPosition.x, resultsStartPosition.y);
 
         var infoStartPosition = infoBody.anchoredPosition;
-        var infoTargePosition = new Vector3(infoStartPosition.x - infoBody.anchoredPosition.x, infoStartPosition.y);
+        var infoTargetPosition = new Vector3(infoStartPosition.x - infoBody.anchoredPosition.x, infoStartPosition.y);
 
         while (elapsedTime < transitionDuration)
         {
@@ -152,8 +152,8 @@ public class ResultsManager : MonoBehaviour
 
             // Lerp clamps t, so the last frame lands exactly on the targets even when elapsed time
             // overshoots.
-            resultsBody.anchoredPosition = Vector2.Lerp(resultsStartPosition, resultsTargePosition, elapsedTime / transitionDuration);
-            infoBody.anchoredPosition = Vector2.Lerp(infoStartPosition, infoTargePosition, elapsedTime / transitionDuration);
+            resultsBody.anchoredPosition = Vector2.Lerp(resultsStartPosition, resultsTargetPosition, elapsedTime / transitionDuration);
+            infoBody.anchoredPosition = Vector2.Lerp(infoStartPosition, infoTargetPosition, elapsedTime / transitionDuration);
 
             yield return null;
         }
@@ -172,17 +172,17 @@ public class ResultsManager : MonoBehaviour
         var resultsStartPosition = resultsBody.anchoredPosition;
         // This mirrors the info slide. Shifting by the results panel's x returns it to x = 0 and
         // moves the info panel back to its old offset.
-        var resultsTargePosition = new Vector3(resultsStartPosition.x - resultsBody.anchoredPosition.x, resultsStartPosition.y);
+        var resultsTargetPosition = new Vector3(resultsStartPosition.x - resultsBody.anchoredPosition.x, resultsStartPosition.y);
 
         var infoStartPosition = infoBody.anchoredPosition;
-        var infoTargePosition = new Vector3(infoStartPosition.x - resultsBody.anchoredPosition.x, infoStartPosition.y);
+        var infoTargetPosition = new Vector3(infoStartPosition.x - resultsBody.anchoredPosition.x, infoStartPosition.y);
 
         while (elapsedTime < transitionDuration)
         {
             elapsedTime += Time.deltaTime;
 
-            resultsBody.anchoredPosition = Vector3.Lerp(resultsStartPosition, resultsTargePosition, elapsedTime / transitionDuration);
-            infoBody.anchoredPosition = Vector3.Lerp(infoStartPosition, infoTargePosition, elapsedTime / transitionDuration);
+            resultsBody.anchoredPosition = Vector3.Lerp(resultsStartPosition, resultsTargetPosition, elapsedTime / transitionDuration);
+            infoBody.anchoredPosition = Vector3.Lerp(infoStartPosition, infoTargetPosition, elapsedTime / transitionDuration);
 
             yield return null;
         }
