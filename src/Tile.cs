@@ -52,9 +52,7 @@ public class Tile : MonoBehaviour, IPointerClickHandler
 	/// </summary>
 	public static TileMatchType RandomMatchType()
 	{
-		var value = Random.value;
-
-		return value < 0.8f ? TileMatchType.Adult : TileMatchType.Object;
+		return Random.value < 0.8f ? TileMatchType.Adult : TileMatchType.Object;
 	}
 
 	public bool Matched
